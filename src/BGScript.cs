@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BGScript : MonoBehaviour
+{
+	public static bool BGG;
+}

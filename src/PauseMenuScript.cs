@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PauseMenuScript : MonoBehaviour
+{
+	public static bool isGamePaused;
+}
