@@ -134,8 +134,6 @@ public class JobTests
 		Engine.Step();
 		Assert.Equal(3, Pref("CurrentLevel"));
 		Assert.Equal("BusSelection", Application.loadedLevelName);
-		Run("load LevelSelection", "click LevelSelection BackButtonClicked");
-		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -151,8 +149,6 @@ public class JobTests
 		Run("load LevelSelection", "click LevelSelectionScroll LevelButtonClicked 4");
 		Assert.Equal(5, Pref("CurrentLevel"));
 		Assert.Equal("Environment Selection", Application.loadedLevelName);
-		Run("load LevelSelection", "click LevelSelectionScroll BackButtonClicked");
-		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -161,7 +157,15 @@ public class JobTests
 		Run("load Environment Selection", "click EnvironmentSelection EnvironmentButtonClicked 2");
 		Assert.Equal(2, GameConstants.enviormentNo);
 		Assert.Equal("BusSelection", Application.loadedLevelName);
-		Run("load Environment Selection", "click EnvironmentSelection BackButtonClicked");
+	}
+
+	[Theory]
+	[InlineData("LevelSelection", "LevelSelection")]
+	[InlineData("LevelSelection", "LevelSelectionScroll")]
+	[InlineData("Environment Selection", "EnvironmentSelection")]
+	public void BackLoadsTheMenu(string scene, string screen)
+	{
+		Run("load " + scene, "click " + screen + " BackButtonClicked");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
