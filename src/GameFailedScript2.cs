@@ -57,14 +57,15 @@ public class GameFailedScript2 : MonoBehaviour {
 		} 
 	}
 	/// <summary>
-	/// t grows by deltaTime/5, so the offer stays up about five seconds before game over.
+	/// t grows by deltaTime/5, so the offer stays up about five seconds before game over, unless
+	/// the level has already ended.
 	/// </summary>
 	IEnumerator fillAmount(Image img)
 	{
 		if(watchVideo.activeInHierarchy)
 		{
 			var t = 0f;
-			while (t < 1)
+			while (t < 1 && !GameplayScript.isGameComplete)
 			{
 				currentAmount += speed * Time.deltaTime;
 				// The bar shows currentAmount on a 0 to 100 scale. VideoButtonClicked resets it to
@@ -77,7 +78,8 @@ public class GameFailedScript2 : MonoBehaviour {
 				  print ("IEnumerator");
 				  watchVideo.SetActive (false);
 				  StopCoroutine ("fillAmount");
- 				  FindObjectOfType<GameplayScript> ().ShowGameOver ();
+ 				  if (!GameplayScript.isGameComplete)
+ 				  	FindObjectOfType<GameplayScript> ().ShowGameOver ();
 			}
 		}
 

@@ -398,6 +398,16 @@ public class JobTests
 	}
 
 	[Fact]
+	public void FailZoneOfferEndsOnceWhenTheTimerEndsTheLevel()
+	{
+		StartLevel(1);
+		Run("wait 119", "enter FailZone", "wait 8");
+		Assert.False(Active("WatchVideo"));
+		Assert.True(Active("GameFailDialog"));
+		Assert.Single(output.ToString().Split('\n').Where(line => line.Contains("interstitial shown")));
+	}
+
+	[Fact]
 	public void FailZoneWithNoAdReadyEndsTheLevelAtOnce()
 	{
 		var fresh = new Host();
