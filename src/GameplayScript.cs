@@ -40,43 +40,43 @@ public class GameplayScript : MonoBehaviour {
 		print("Index in gameplay =" +scnenIndex);
 		// Build indices 3 to 12 map to prefabs level_1 to level_10. Other indices load no prefab.
 		if(scnenIndex == 3){
-			GameObject go= Instantiate(Resources.Load("level_1", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_1", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 4)
 		{
-			GameObject go= Instantiate(Resources.Load("level_2", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_2", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 5)
 		{
-			GameObject go= Instantiate(Resources.Load("level_3", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_3", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 6)
 		{
-			GameObject go= Instantiate(Resources.Load("level_4", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_4", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 7)
 		{
-			GameObject go= Instantiate(Resources.Load("level_5", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_5", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 8)
 			{
-			GameObject go= Instantiate(Resources.Load("level_6", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_6", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 9)
 		{
-			GameObject go= Instantiate(Resources.Load("level_7", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_7", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 10)
 			{
-			GameObject go= Instantiate(Resources.Load("level_8", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_8", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 11)
 			{
-			GameObject go= Instantiate(Resources.Load("level_9", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_9", typeof(GameObject)));
 		}
 		else if(scnenIndex  == 12)
 			{
-			GameObject go= Instantiate(Resources.Load("level_10", typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("level_10", typeof(GameObject)));
 		}
 		// The coin target is the build index times 20. For example, index 3 shows 0/60.
 		scnenIndex *= 20;
