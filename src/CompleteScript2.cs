@@ -10,7 +10,7 @@ public class CompleteScript2 : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
-		int scnenIndex = SceneManager.GetActiveScene().buildIndex;
+		int sceneIndex = SceneManager.GetActiveScene().buildIndex;
 		
 		if(other.GetComponent<Collider>().tag.Equals("Player"))
 		{
@@ -19,25 +19,25 @@ public class CompleteScript2 : MonoBehaviour {
 			
 				// Example: build index 3 needs 60 coins and index 12 needs 240. Any other index,
 				// or too few coins, falls through to game over.
-				if (coins >= 60 && scnenIndex == 3) {
+				if (coins >= 60 && sceneIndex == 3) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 80 &&  scnenIndex == 4) {
+			} else if (coins >= 80 &&  sceneIndex == 4) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 100 && scnenIndex == 5) {
+			} else if (coins >= 100 && sceneIndex == 5) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 120 && scnenIndex == 6) {
+			} else if (coins >= 120 && sceneIndex == 6) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 140 && scnenIndex == 7) {
+			} else if (coins >= 140 && sceneIndex == 7) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 160 && scnenIndex == 8) {
+			} else if (coins >= 160 && sceneIndex == 8) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 180 && scnenIndex == 9) {
+			} else if (coins >= 180 && sceneIndex == 9) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 200 && scnenIndex == 10) {
+			} else if (coins >= 200 && sceneIndex == 10) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 220 && scnenIndex == 11) {
+			} else if (coins >= 220 && sceneIndex == 11) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
-			} else if (coins >= 240 && scnenIndex == 12) {
+			} else if (coins >= 240 && sceneIndex == 12) {
 					FindObjectOfType<GameplayScript> ().ShowGameComplete ();
 			} else {
 					print ("GameOver");

@@ -9,12 +9,12 @@ public class GameFailScript : MonoBehaviour
 	// Use this for initialization 
 	void Start () 
 	{
-		int scnenIndex = SceneManager.GetActiveScene().buildIndex;
+		int sceneIndex = SceneManager.GetActiveScene().buildIndex;
 		// The target is the build index times 20, matching CompleteScript2. For example, index 5
 		// shows coins/100.
-		scnenIndex *= 20;
+		sceneIndex *= 20;
         int coins=PlayerPrefs.GetInt("coinText");
-        coinText.text = coins + "/" + scnenIndex;
+        coinText.text = coins + "/" + sceneIndex;
      
     }
 

@@ -36,51 +36,51 @@ public class GameplayScript : MonoBehaviour {
 		// Clears coins from a previous run so every level starts at zero.
 		PlayerPrefs.DeleteKey("coinText");
 		PlayerPrefs.GetInt("coinText", 0);
-		int scnenIndex = SceneManager.GetActiveScene().buildIndex;
-		print("Index in gameplay =" +scnenIndex);
+		int sceneIndex = SceneManager.GetActiveScene().buildIndex;
+		print("Index in gameplay =" +sceneIndex);
 		// Build indices 3 to 12 map to prefabs level_1 to level_10. Other indices load no prefab.
-		if(scnenIndex == 3){
+		if(sceneIndex == 3){
 			Instantiate(Resources.Load("level_1", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 4)
+		else if(sceneIndex  == 4)
 		{
 			Instantiate(Resources.Load("level_2", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 5)
+		else if(sceneIndex  == 5)
 		{
 			Instantiate(Resources.Load("level_3", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 6)
+		else if(sceneIndex  == 6)
 		{
 			Instantiate(Resources.Load("level_4", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 7)
+		else if(sceneIndex  == 7)
 		{
 			Instantiate(Resources.Load("level_5", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 8)
+		else if(sceneIndex  == 8)
 			{
 			Instantiate(Resources.Load("level_6", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 9)
+		else if(sceneIndex  == 9)
 		{
 			Instantiate(Resources.Load("level_7", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 10)
+		else if(sceneIndex  == 10)
 			{
 			Instantiate(Resources.Load("level_8", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 11)
+		else if(sceneIndex  == 11)
 			{
 			Instantiate(Resources.Load("level_9", typeof(GameObject)));
 		}
-		else if(scnenIndex  == 12)
+		else if(sceneIndex  == 12)
 			{
 			Instantiate(Resources.Load("level_10", typeof(GameObject)));
 		}
 		// The coin target is the build index times 20. For example, index 3 shows 0/60.
-		scnenIndex *= 20;
-		coinText.text = 0+"/" + scnenIndex;
+		sceneIndex *= 20;
+		coinText.text = 0+"/" + sceneIndex;
 	}
 	// Use this for initialization 
 	void Start () 
