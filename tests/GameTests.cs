@@ -9,13 +9,13 @@ using Xunit;
 // The engine stand-in keeps its state in statics.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the game played through the example host, as a player would.</summary>
-public class JobTests
+/// <summary>What the game offers, played through the example host as a player would.</summary>
+public class GameTests
 {
 	readonly Host host = new Host();
 	readonly StringWriter output = new StringWriter();
 
-	public JobTests()
+	public GameTests()
 	{
 		Console.SetOut(output);
 		Run("load MainMenu");
